@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace AddThisDirToPath
+{
+    /// <summary>
+    /// Appends this program's own folder to the machine-wide Path value unless it already appears;
+    /// when it does, reports that the helper may be deleted.
+    /// </summary>
+    class PathUpdater
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+			try
+			{
+				//Try to write to the SYSTEM hive. This requires elevated privileges.
+				Microsoft.Win32.RegistryKey HLMpath = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
+					@"SYSTEM\CurrentControlSet\Control\Session Manager\Environment", true);
+				
+				String Path = (String)HLMpath.GetValue("Path", "");
+				String BinPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+				
+				// Case-insensitive substring test, so a longer listed folder containing this one
+				// also counts as present.
+				if (Path.ToLower().IndexOf(BinPath.ToLower()) < 0)
+				{
+					// Inserts a separator only when the existing value lacks a trailing semicolon.
+					if (Path[Path.Length - 1] != ';')
+						Path = Path + ";" + BinPath;
+					else
+						Path += BinPath;
+					
+					Console.WriteLine("Setting new system path to {0}", Path);
+					HLMpath.SetValue("Path", Path);
+				}
+				else
+				{
+					Console.WriteLine("AddThisDirToPath is part of the installation script, and has done its duty.");
+					Console.WriteLine("{0} may now be deleted.", Application.ExecutablePath);
+				}
+ 
+
+			}
+			catch (System.Exception e)
+			{
+				// Any failure, including missing write access to the key, ends here and waits for
+				// Enter.
+				Console.WriteLine("ERROR:");
+				Console.WriteLine(e.Message);
+				Console.WriteLine("Please press \"Enter\" to continue.");
+				Console.ReadLine();
+			}
+        }
+    }
+}

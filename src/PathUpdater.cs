@@ -19,21 +19,23 @@ namespace AddThisDirToPath
 				Microsoft.Win32.RegistryKey HLMpath = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
 					@"SYSTEM\CurrentControlSet\Control\Session Manager\Environment", true);
 				
-				String Path = (String)HLMpath.GetValue("Path", "");
+				String Path = (String)HLMpath.GetValue("Path", "",
+					Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
 				String BinPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
 				
-				// Case-insensitive substring test, so a longer listed folder containing this one
+				// Case-insensitive test of each expanded entry, so no longer listed folder containing this one
 				// also counts as present.
-				if (Path.ToLower().IndexOf(BinPath.ToLower()) < 0)
+				if (!Array.Exists(Environment.ExpandEnvironmentVariables(Path).Split(';'),
+					p => p.TrimEnd('\\').Equals(BinPath.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase)))
 				{
 					// Inserts a separator only when the existing value lacks a trailing semicolon.
-					if (Path[Path.Length - 1] != ';')
+					if (Path.Length > 0 && Path[Path.Length - 1] != ';')
 						Path = Path + ";" + BinPath;
 					else
 						Path += BinPath;
 					
 					Console.WriteLine("Setting new system path to {0}", Path);
-					HLMpath.SetValue("Path", Path);
+					HLMpath.SetValue("Path", Path, Microsoft.Win32.RegistryValueKind.ExpandString);
 				}
 				else
 				{

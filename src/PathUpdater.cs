@@ -23,7 +23,7 @@ namespace AddThisDirToPath
 					Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
 				String BinPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
 				
-				// Case-insensitive test of each expanded entry, so no longer listed folder containing this one
+				// Case-insensitive test of each expanded entry, so no listed folder that merely contains this one
 				// also counts as present.
 				if (!Array.Exists(Environment.ExpandEnvironmentVariables(Path).Split(';'),
 					p => p.TrimEnd('\\').Equals(BinPath.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase)))
